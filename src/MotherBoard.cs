@@ -97,6 +97,23 @@ public class MotherBoard : MonoBehaviour
     {
         // Any parked part is given back to stock and saved before the board closes, so backing out
         // costs nothing.
+        ReturnParts();
+
+        // The board hides its own parent object, then resets the selection so reopening starts
+        // empty.
+        transform.parent.gameObject.SetActive(false);
+        if (CPUcanvas.activeSelf || RamCanvas.activeSelf || GPUcanvas.activeSelf)
+        {
+            CPUcanvas.SetActive(false);
+            RamCanvas.SetActive(false);
+            GPUcanvas.SetActive(false);
+        }
+        messagePanel.SetActive(false);
+        Initialize();
+    }
+
+    private void ReturnParts()
+    {
         if(cpuStorage != null || ramStorage != null || gpuStorage != null)
         {
             if (cpuStorage != null)
@@ -121,18 +138,6 @@ public class MotherBoard : MonoBehaviour
                 gpuStorage = null;
             }
         }
-
-        // The board hides its own parent object, then resets the selection so reopening starts
-        // empty.
-        transform.parent.gameObject.SetActive(false);
-        if (CPUcanvas.activeSelf || RamCanvas.activeSelf || GPUcanvas.activeSelf)
-        {
-            CPUcanvas.SetActive(false);
-            RamCanvas.SetActive(false);
-            GPUcanvas.SetActive(false);
-        }
-        messagePanel.SetActive(false);
-        Initialize();
     }
 
     /// <summary>
@@ -170,10 +175,10 @@ public class MotherBoard : MonoBehaviour
         if (CheckAllSelected())
         {
             Assembled = true;
-            // Range(0,100) gives 0..99 and the test is <=, so a total rate of 0 still succeeds on
-            // a roll of 0 and a total of 99 or more always succeeds.
+            // Range(0,100) gives 0..99, so the chance of success is the rate shown: a total of 0
+            // never succeeds and a total of 100 or more always does.
             int rand = Random.Range(0, 100);
-            if (rand <= successRate + StatusManager.Instance.LuckPoint)
+            if (rand < successRate + StatusManager.Instance.LuckPoint)
             {
                 // A shield is used up on success as well as failure while the toggle is on.
                 if (shieldToggle.isOn)
@@ -201,12 +206,8 @@ public class MotherBoard : MonoBehaviour
                 if (shieldToggle.isOn)
                 {
                     ShopManager.Instance.ProtectShield--;
-                    // With the shield on, a failed build returns all three parts to stock; this
-                    // needs all three storages set, which CheckAllSelected implies only if each
-                    // slot was filled through Use*.
-                    cpuStorage.num += 1;
-                    ramStorage.num += 1;
-                    gpuStorage.num += 1;
+                    // With the shield on, a failed build returns the parked parts to stock once.
+                    ReturnParts();
                 }
                 else
                 {

@@ -196,11 +196,11 @@ public class ShopManager : MonoBehaviour
     {
         AdManager.Instance.ShowRewarded();
         Invoke("GetReward", 15f);
-        ShopCanvas.GetComponent<ShopUI>().UpdateUI();
     }
 
     public void GetReward()
     {
         Gem += 4;
+        ShopCanvas.GetComponent<ShopUI>().UpdateUI();
     }
 }

@@ -134,9 +134,8 @@ public class StatusManager : MonoBehaviour
                     UpdateStatusUI();
                     break;
                 case "Critical Slot":
-                    // The check is <= 30 before adding, so Critical and Luck can reach 31 though
-                    // the display shows a limit of 30.
-                    if(StatPoint >= 2 && (CriticalPoint <= 30))
+                    // Critical and Luck stop at the shown limit of 30.
+                    if(StatPoint >= 2 && (CriticalPoint < 30))
                     {
                         instance.CriticalPoint += 1;
                         instance.StatPoint -= 2;
@@ -144,7 +143,7 @@ public class StatusManager : MonoBehaviour
                     }
                     break;
                 case "Luck Slot":
-                    if (StatPoint >= 2 && (LuckPoint <= 30))
+                    if (StatPoint >= 2 && (LuckPoint < 30))
                     {
                         instance.LuckPoint += 1;
                         instance.StatPoint -= 2;
