@@ -91,6 +91,9 @@ public class RuleTests : Play
         shop.Gem = 200;
         Press("2/Buy", "2/Buy");
         Assert.Equal((110, 2), (shop.Gem, shop.SSDPurchased));
+        shop.Gem = 100;
+        Press("4/Buy");
+        Assert.Equal((0, 1), (shop.Gem, shop.ProtectShield));
         var status = StatusManager.Instance;
         (status.PowerPoint, status.CriticalPoint, status.LuckPoint, status.DiskPoint) = (1, 1, 1, 1);
         shop.Gem = 7;
