@@ -14,7 +14,7 @@ public class FloatingText : MonoBehaviour
                 if (instance == null)
                 {
                     GameObject manager = new GameObject("FloatingText2");
-                    manager.AddComponent<FloatingText>();
+                    instance = manager.AddComponent<FloatingText>();
                 }
             }
             return instance;

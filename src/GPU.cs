@@ -14,7 +14,7 @@ public class GPU : MonoBehaviour
                 if (instance == null)
                 {
                     GameObject manager = new GameObject("GPU2");
-                    manager.AddComponent<GPU>();
+                    instance = manager.AddComponent<GPU>();
                 }
             }
             return instance;

@@ -56,7 +56,7 @@ public class MotherBoard : MonoBehaviour
                 instance = FindObjectOfType<MotherBoard>();
                 if (instance == null) {
                     GameObject manager = new GameObject("MotherBoard2");
-                    manager.AddComponent<MotherBoard>();
+                    instance = manager.AddComponent<MotherBoard>();
                 }
             }
             return instance;

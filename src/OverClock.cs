@@ -10,10 +10,6 @@ public class OverClock : MonoBehaviour
     public float useTime = 2f;
     public static bool overClockUsed;
 
-    void Start(){
-        StartCoroutine(OverClockFill());
-    }
-
     void Update(){
         gauge.fillAmount = DataManager.Instance.Gauge;
         if(gauge.fillAmount >= 1f || overClockUsed){
@@ -28,6 +24,7 @@ public class OverClock : MonoBehaviour
     {
         gauge.fillAmount = DataManager.Instance.Gauge;
         overClockUsed = false;
+        StartCoroutine(OverClockFill());
     }
 
     /// <summary>

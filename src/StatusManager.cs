@@ -15,7 +15,7 @@ public class StatusManager : MonoBehaviour
                 if (instance == null)
                 {
                     GameObject manager = new GameObject("StatusManager2");
-                    manager.AddComponent<StatusManager>();
+                    instance = manager.AddComponent<StatusManager>();
                 }
             }
             return instance;

@@ -79,6 +79,16 @@ public class JobTests : Play
         Assert.Equal(coins + 2, Data.Coin);
         Engine.Run(2);
         Assert.Equal(1, DataManager.overclock);
+
+        GameObject button = Program.Find("Overclock");
+        Data.Gauge = 1f;
+        Engine.Frame();
+        Press("Overclock");
+        Engine.Run(1);
+        button.SetActive(false);
+        button.SetActive(true);
+        Engine.Run(1);
+        Assert.Equal(1, DataManager.overclock);
     }
 
     [Fact]
