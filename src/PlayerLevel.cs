@@ -55,8 +55,8 @@ public class PlayerLevel : MonoBehaviour
         else
         {
             // Past 50 the level-50 value grows 5.48% per level.
-            int levelRate = (int)((Mathf.Pow(50, 4) + 55 * Mathf.Pow(50, 2) - 56) / 9);
-            max = (long)(levelRate * Mathf.Pow(1.0548f, level - 50));
+            int level50EXP = (int)((Mathf.Pow(50, 4) + 55 * Mathf.Pow(50, 2) - 56) / 9);
+            max = (long)(level50EXP * Mathf.Pow(1.0548f, level - 50));
         }
         return max;
     }

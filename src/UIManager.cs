@@ -21,16 +21,16 @@ public class UIManager : MonoBehaviour
     public GameObject diskButton;
 
     void Update(){
-        string shieldName;
+        string diskName;
         // SSDPurchased of 2 means SSD, which also doubles offline earnings in Disk.
-        if (ShopManager.Instance.SSDPurchased == 2) shieldName = "\nSSD : ";
-        else shieldName = "\nHDD : ";
+        if (ShopManager.Instance.SSDPurchased == 2) diskName = "\nSSD : ";
+        else diskName = "\nHDD : ";
             
         coinDisplayer.text = " COIN : " + DataManager.Instance.Coin.ToString("#,0");
         cpcDisplayer.text = "Per Click  : " + DataManager.Instance.CoinPerClick;
         cpsDisplayer.text = "Per Sec : " + DataManager.Instance.CoinPerSec + " x " + DataManager.Instance.speed.ToString();
         // Reads the disk size through Disk.level, which Disk refreshes from DiskPoint every frame.
-        curStateDisplayer.text = "COMPUTER" + "\n\nCPU : " + DataManager.Instance.CurCPU + "\nRam : " + DataManager.Instance.CurRam + "\nGPU : " + DataManager.Instance.CurGPU + shieldName + diskButton.GetComponent<Disk>().disk[diskButton.GetComponent<Disk>().level];
+        curStateDisplayer.text = "COMPUTER" + "\n\nCPU : " + DataManager.Instance.CurCPU + "\nRam : " + DataManager.Instance.CurRam + "\nGPU : " + DataManager.Instance.CurGPU + diskName + diskButton.GetComponent<Disk>().disk[diskButton.GetComponent<Disk>().level];
         gpuDisplayer.text = "CPU Coef : " + DataManager.Instance.CurCPUcoef + "\nRam Coef : " + DataManager.Instance.CurRamcoef;
         diskDisplayer.text = "Disk : " + diskButton.GetComponent<Disk>().disk[diskButton.GetComponent<Disk>().level] + " x " + DataManager.Instance.CoinPerSec;
     }
