@@ -228,16 +228,16 @@ public class MotherBoard : MonoBehaviour
             UpdateUI();
         }
     }
-    public void SetCPU(GameObject CPU)
+    public void SetCPU(GameObject cpuImg)
     {
         Image _CPUslot = CPUslot.GetComponent<Image>();
-        Image _CPU = CPU.GetComponent<Image>();
-        selectedCPU = CPU.transform.parent.GetComponent<CPU>().CPUname;
+        Image _CPU = cpuImg.GetComponent<Image>();
+        selectedCPU = cpuImg.transform.parent.GetComponent<CPU>().CPUname;
         _CPUslot.sprite = _CPU.sprite;
         _CPUslot.color = new Color(_CPUslot.color.r, _CPUslot.color.g, _CPUslot.color.b, 255f);
-        coinPerClick = CPU.transform.parent.GetComponent<CPU>().coinsPerClick;
+        coinPerClick = cpuImg.transform.parent.GetComponent<CPU>().coinsPerClick;
         // Rates add up as each part is picked; UpdateUI caps the sum at 100 before luck is added.
-        successRate += CPU.transform.parent.GetComponent<CPU>().successRate;
+        successRate += cpuImg.transform.parent.GetComponent<CPU>().successRate;
         UpdateUI();
     }
     public void DestroyCPU()
@@ -251,15 +251,15 @@ public class MotherBoard : MonoBehaviour
         UpdateUI();
     }
 
-    public void SetRam(GameObject Ram)
+    public void SetRam(GameObject ramImg)
     {
         Image _RamSlot = RamSlot.GetComponent<Image>();
-        Image _Ram = Ram.GetComponent<Image>();
-        selectedRam = Ram.transform.parent.GetComponent<Ram>().RamName;
+        Image _Ram = ramImg.GetComponent<Image>();
+        selectedRam = ramImg.transform.parent.GetComponent<Ram>().RamName;
         _RamSlot.sprite = _Ram.sprite;
         _RamSlot.color = new Color(_RamSlot.color.r, _RamSlot.color.g, _RamSlot.color.b, 255f);
-        coinPerSec = Ram.transform.parent.GetComponent<Ram>().coinPerSecond;
-        successRate += Ram.transform.parent.GetComponent<Ram>().successRate;
+        coinPerSec = ramImg.transform.parent.GetComponent<Ram>().coinPerSecond;
+        successRate += ramImg.transform.parent.GetComponent<Ram>().successRate;
         UpdateUI();
     }
     public void DestroyRam()
@@ -271,16 +271,16 @@ public class MotherBoard : MonoBehaviour
         UpdateUI();
     }
 
-    public void SetGPU(GameObject GPU)
+    public void SetGPU(GameObject gpuImg)
     {
         Image _GPUslot = GPUSlot.GetComponent<Image>();
-        Image _GPU = GPU.GetComponent<Image>();
-        selectedGPU = GPU.transform.parent.GetComponent<GPU>().gpuName;
+        Image _GPU = gpuImg.GetComponent<Image>();
+        selectedGPU = gpuImg.transform.parent.GetComponent<GPU>().gpuName;
         _GPUslot.sprite = _GPU.sprite;
         _GPUslot.color = new Color(_GPUslot.color.r, _GPUslot.color.g, _GPUslot.color.b, 255f);
-        cpuCoef = GPU.transform.parent.GetComponent<GPU>().cpuCoefficient;
-        ramCoef = GPU.transform.parent.GetComponent<GPU>().ramCoefficient;
-        successRate += GPU.transform.parent.GetComponent<GPU>().successRate;
+        cpuCoef = gpuImg.transform.parent.GetComponent<GPU>().cpuCoefficient;
+        ramCoef = gpuImg.transform.parent.GetComponent<GPU>().ramCoefficient;
+        successRate += gpuImg.transform.parent.GetComponent<GPU>().successRate;
         UpdateUI();
     }
     public void DestroyGPU()
