@@ -119,21 +119,21 @@ public class MotherBoard : MonoBehaviour
             if (cpuStorage != null)
             {
                 cpuStorage.num += 1;
-                cpuStorage.GetComponent<CPU>().UpdateUI();
+                cpuStorage.UpdateUI();
                 DataManager.Instance.SaveCPU(cpuStorage);
                 cpuStorage = null;
             }
             if (ramStorage != null)
             {
                 ramStorage.num += 1;
-                ramStorage.GetComponent<Ram>().UpdateUI();
+                ramStorage.UpdateUI();
                 DataManager.Instance.SaveRam(ramStorage);
                 ramStorage = null;
             }
             if(gpuStorage != null)
             {
                 gpuStorage.num += 1;
-                gpuStorage.GetComponent<GPU>().UpdateUI();
+                gpuStorage.UpdateUI();
                 DataManager.Instance.SaveGPU(gpuStorage);
                 gpuStorage = null;
             }

@@ -65,7 +65,7 @@ public class PlayerLevel : MonoBehaviour
     {
         // Runs every frame; reaching the bar resets EXP to 0, so any surplus EXP is discarded, and
         // each level grants 3 stat points.
-        expBar.fillAmount = (float)DataManager.Instance.EXP / (float)maxEXP;
+        expBar.fillAmount = (float)DataManager.Instance.EXP / maxEXP;
         if (expBar.fillAmount >= 1)
         {
             DataManager.Instance.Level += 1;
@@ -83,7 +83,7 @@ public class PlayerLevel : MonoBehaviour
 
     public void UpdateEXP_UI()
     {
-        float EXPpercent = ((float)DataManager.Instance.EXP / (float)MaxEXP(DataManager.Instance.Level)) * 100;
+        float EXPpercent = ((float)DataManager.Instance.EXP / MaxEXP(DataManager.Instance.Level)) * 100;
         ExpText.text = DataManager.Instance.EXP + " / " + MaxEXP(DataManager.Instance.Level) + "  " + EXPpercent.ToString("0.00") + "%";
     }
 }

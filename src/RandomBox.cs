@@ -168,7 +168,7 @@ public class RandomBox : MonoBehaviour
         for (int i = 0; i < gpuNum; i++)
         {
             GPU current = GPUlist.transform.GetChild(i).GetComponent<GPU>();
-            if (rand >= sum && rand < sum+ GPUlist.transform.GetChild(i).GetComponent<GPU>().randomBoxRate)
+            if (rand >= sum && rand < sum+ current.randomBoxRate)
             {
                 Debug.Log("GPU  " + current.name);
 
@@ -235,7 +235,7 @@ public class RandomBox : MonoBehaviour
         for (int i = 4; i < gpuNum; i++)
         {
             GPU current = GPUlist.transform.GetChild(i).GetComponent<GPU>();
-            if (rand >= sum && rand < sum + GPUlist.transform.GetChild(i).GetComponent<GPU>().randomBoxRate)
+            if (rand >= sum && rand < sum + current.randomBoxRate)
             {
                 Debug.Log("GPU  " + current.name);
 
