@@ -13,7 +13,6 @@ public class Customize : MonoBehaviour
     public Image Keyboard;
 
     static Customize instance = null;
-    static Dictionary<string, int> i = null;
 
 
     /// <summary>
